@@ -111,6 +111,10 @@ public class NewBehaviourScript : MonoBehaviour {
         failed = 0;
         stop = 0;
         sensitivity = PlayerPrefs.GetFloat("Speed", 1.2f);
+        if (SceneManager.GetActiveScene().name == "Config")
+        {
+            GameObject.Find("ConfigSlider").GetComponent<Slider>().value = 2.4f - sensitivity;
+        }
 
     }
 	
@@ -119,6 +123,7 @@ public class NewBehaviourScript : MonoBehaviour {
         if (SceneManager.GetActiveScene().name == "Config")
         {
             sensitivity = 2.4f - GameObject.Find("ConfigSlider").GetComponent<Slider>().value;
+            PlayerPrefs.SetFloat("Speed", sensitivity);
         }
         if (stop == 0)
         {
