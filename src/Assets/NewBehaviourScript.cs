@@ -9,7 +9,7 @@ public class NewBehaviourScript : MonoBehaviour {
 
     Vector2 direction = new Vector2(0f, 0f);
     Vector2 startPos = new Vector2(0f, 0f);
-    private Vector3 vec3;
+    private Vector3 cameraOffset;
     private Vector3 prev;
     private int stage;
     private int speed;
@@ -39,7 +39,7 @@ public class NewBehaviourScript : MonoBehaviour {
     // Use this for initialization
     void Start () {
         prev = GetComponent<Transform>().position;
-        vec3 = Camera.main.GetComponent<Transform>().position - GetComponent<Transform>().position;
+        cameraOffset = Camera.main.GetComponent<Transform>().position - GetComponent<Transform>().position;
         ring = 0;
         uitap = 0;
         Data.combo = 0;
@@ -177,15 +177,15 @@ public class NewBehaviourScript : MonoBehaviour {
             if(stage == 8)
             {
                 Camera.main.GetComponent<Transform>().position = new Vector3(
-                        vec3.x + GetComponent<Transform>().position.x,
-                        vec3.y + GetComponent<Transform>().position.y,
+                        cameraOffset.x + GetComponent<Transform>().position.x,
+                        cameraOffset.y + GetComponent<Transform>().position.y,
                         Camera.main.GetComponent<Transform>().position.z);
             }
             else
             {
                 Camera.main.GetComponent<Transform>().position = new Vector3(
-                        vec3.x + GetComponent<Transform>().position.x,
-                        vec3.y + GetComponent<Transform>().position.y / 1.5f,
+                        cameraOffset.x + GetComponent<Transform>().position.x,
+                        cameraOffset.y + GetComponent<Transform>().position.y / 1.5f,
                         Camera.main.GetComponent<Transform>().position.z);
             }
             if (cleared == 0)
