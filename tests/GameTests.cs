@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, run through the example's scenes and commands.
+// A test for each thing the game does, run through the example's scenes and commands.
 using System.IO;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -9,10 +9,10 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     // the engine stand-in keeps static state
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         Data.countAd = 0;
